@@ -179,6 +179,7 @@ namespace NMRObjective.MapLoading
                                 {
                                     MessageBox.Show("Warning: Duplicate extraction zone named '" + tempTargetName + "' found.");
                                 }
+                                tempEntity = null;
                             }
                             // Clear some temporary variables
                             tempTargetName = "";
