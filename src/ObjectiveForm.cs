@@ -17,7 +17,7 @@ namespace NMRObjective
         private string m_szFileName;
         private string m_szSettingsFile;
         private bool m_bCtrlDown;
-        private bool m_bIsDirty;
+        internal bool m_bIsDirty;
         /// <summary>
         /// Non-null while a right-button link drag from an objective is in progress.
         /// </summary>
@@ -37,7 +37,7 @@ namespace NMRObjective
         /// Directed links: each key maps to the entities it leads to. They are kept acyclic by the
         /// check in Objective_MouseUp, and a key may hold an empty list after unlinking.
         /// </summary>
-        private IDictionary<VMFEntity, IList<VMFEntity>> m_EntityLinks;
+        internal IDictionary<VMFEntity, IList<VMFEntity>> m_EntityLinks;
         /// <summary>
         /// Pointer position at the left press, in panel coordinates.
         /// </summary>
@@ -79,50 +79,57 @@ namespace NMRObjective
         {
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                // SafeFileName is the file name without its folder. It is used in the title and
-                // passed to SaveObjectives.
-                m_szFileName = openFileDialog1.SafeFileName;
+                OpenMap(openFileDialog1.FileName);
+            }
+        }
 
-                if (VMFParser.ParseVMF(openFileDialog1.FileName, ref m_Objectives, ref m_AntiObjectives, ref m_ExtractionZones))
+        /// <summary>
+        /// Opens the map that the open dialog named.
+        /// </summary>
+        internal void OpenMap(string fileName)
+        {
+            // The file name without its folder is used in the title and passed to SaveObjectives.
+            m_szFileName = Path.GetFileName(fileName);
+
+            if (VMFParser.ParseVMF(fileName, ref m_Objectives, ref m_AntiObjectives, ref m_ExtractionZones))
+            {
+                // ParseVMF has already refilled the dictionaries, so old links and boxes are
+                // dropped before the new boxes are added. Anti-objectives get no box.
+                m_EntityLinks.Clear();
+                workspacePanel.Controls.Clear();
+                saveButton.Enabled = true;
+
+                foreach (VMFEntity entity in m_Objectives.Values)
                 {
-                    // ParseVMF has already refilled the dictionaries, so old links and boxes are
-                    // dropped before the new boxes are added. Anti-objectives get no box.
-                    m_EntityLinks.Clear();
-                    workspacePanel.Controls.Clear();
-                    saveButton.Enabled = true;
-
-                    foreach (VMFEntity entity in m_Objectives.Values)
-                    {
-                        workspacePanel.Controls.Add((Control)entity);
-                    }
-
-                    foreach (VMFEntity entity in m_ExtractionZones.Values)
-                    {
-                        workspacePanel.Controls.Add((Control)entity);
-                    }
-
-                    // Layout settings sit beside the level file with the same name and .nmos
-                    // extension, so "level.vmf" gives "level.nmos". The panel is repainted from
-                    // the loaded links only when loading succeeds.
-                    m_szSettingsFile = Path.ChangeExtension(openFileDialog1.FileName, ".nmos");
-                    if (ObjectiveSettingManager.LoadSettings(m_szSettingsFile, ref m_Objectives, ref m_ExtractionZones, ref m_EntityLinks))
-                    {
-                        redrawLinks();
-                    }
-
-                    this.Text = "NMRiH Objective Tool :: " + m_szFileName;
+                    workspacePanel.Controls.Add((Control)entity);
                 }
-                else
+
+                foreach (VMFEntity entity in m_ExtractionZones.Values)
                 {
-                    MessageBox.Show("Failed to parse VMF file.");
+                    workspacePanel.Controls.Add((Control)entity);
                 }
+
+                // Layout settings sit beside the level file with the same name and .nmos
+                // extension, so "level.vmf" gives "level.nmos". The panel is repainted from
+                // the loaded links only when loading succeeds.
+                m_szSettingsFile = Path.ChangeExtension(fileName, ".nmos");
+                if (ObjectiveSettingManager.LoadSettings(m_szSettingsFile, ref m_Objectives, ref m_ExtractionZones, ref m_EntityLinks))
+                {
+                    redrawLinks();
+                }
+
+                this.Text = "NMRiH Objective Tool :: " + m_szFileName;
+            }
+            else
+            {
+                MessageBox.Show("Failed to parse VMF file.");
             }
         }
 
         /// <summary>
         /// KeyPreview is on, so the form sees Ctrl even while a child control has focus.
         /// </summary>
-        private void ObjectiveForm_KeyDown(object sender, KeyEventArgs e)
+        internal void ObjectiveForm_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.ControlKey)
             {
@@ -130,7 +137,7 @@ namespace NMRObjective
             }
         }
 
-        private void ObjectiveForm_KeyUp(object sender, KeyEventArgs e)
+        internal void ObjectiveForm_KeyUp(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.ControlKey)
             {
@@ -158,7 +165,7 @@ namespace NMRObjective
             }
         }
 
-        private void workspacePanel_MouseDown(object sender, MouseEventArgs e)
+        internal void workspacePanel_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {

@@ -127,20 +127,20 @@ namespace NMRObjective.Entities
             }
         }
 
-        private void VMFEntity_MouseDown(object sender, MouseEventArgs e)
+        internal void VMFEntity_MouseDown(object sender, MouseEventArgs e)
         {
             m_Form.Objective_MouseDown(this, e);
             if (e.Button == MouseButtons.Left)
                 BeginDrag(e);
         }
 
-        private void VMFEntity_MouseMove(object sender, MouseEventArgs e)
+        internal void VMFEntity_MouseMove(object sender, MouseEventArgs e)
         {
             m_Form.Objective_MouseMove(this, e);
             Objective_MouseMove(this, e);
         }
 
-        private void VMFEntity_MouseUp(object sender, MouseEventArgs e)
+        internal void VMFEntity_MouseUp(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
                 EndDrag();
