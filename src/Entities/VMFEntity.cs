@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -20,10 +21,9 @@ namespace NMRObjective.Entities
         private Point m_DragStartPoint;
         private Point m_DragStartPosition;
         /// <summary>
-        /// The pressed box and its position at the first move of the drag, before anything moved.
+        /// The pressed box's position at the first move of the drag, before anything moved.
         /// </summary>
-        private Control m_DragSource;
-        private Point m_DragSourcePosition;
+        private Point? m_DragSourcePosition;
 
         public VMFEntity(ObjectiveForm form)
         {
@@ -78,7 +78,7 @@ namespace NMRObjective.Entities
             m_bDragging = true;
             m_DragStartPoint = e.Location;
             m_DragStartPosition = Location;
-            m_DragSource = null;
+            m_DragSourcePosition = null;
         }
 
         public void EndDrag()
@@ -92,20 +92,17 @@ namespace NMRObjective.Entities
         /// </summary>
         public void Objective_MouseMove(object sender, MouseEventArgs e)
         {
-            if (!m_bDragging || Parent == null)
+            if (!m_bDragging)
                 return;
 
             Control source = sender as Control;
-            if (m_DragSource != source)
-            {
-                m_DragSource = source;
+            if (m_DragSourcePosition == null)
                 m_DragSourcePosition = source.Location;
-            }
 
-            int x = m_DragStartPosition.X + e.X + source.Left - m_DragSourcePosition.X - m_DragStartPoint.X;
-            int y = m_DragStartPosition.Y + e.Y + source.Top - m_DragSourcePosition.Y - m_DragStartPoint.Y;
-            x = System.Math.Max(0, System.Math.Min(x, Parent.ClientSize.Width - Width));
-            y = System.Math.Max(0, System.Math.Min(y, Parent.ClientSize.Height - Height));
+            int x = m_DragStartPosition.X + e.X + source.Left - m_DragSourcePosition.Value.X - m_DragStartPoint.X;
+            int y = m_DragStartPosition.Y + e.Y + source.Top - m_DragSourcePosition.Value.Y - m_DragStartPoint.Y;
+            x = Math.Max(0, Math.Min(x, Parent.ClientSize.Width - Width));
+            y = Math.Max(0, Math.Min(y, Parent.ClientSize.Height - Height));
 
             Point oldPosition = Location;
             if (oldPosition.X != x || oldPosition.Y != y)
