@@ -96,6 +96,15 @@ namespace NMRObjective
                 // ParseVMF has already refilled the dictionaries, so old links and boxes are
                 // dropped before the new boxes are added. Anti-objectives get no box.
                 m_EntityLinks.Clear();
+                // The old boxes go with their selection and Quick Info; clearing it is no change.
+                bool isDirty = m_bIsDirty;
+                workspacePanel_MouseDown(this, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                m_bIsDirty = isDirty;
+                unlinkButton.Enabled = false;
+                foreach (Control control in workspacePanel.Controls.Cast<Control>().ToArray())
+                {
+                    control.Dispose();
+                }
                 workspacePanel.Controls.Clear();
                 saveButton.Enabled = true;
 
@@ -157,6 +166,8 @@ namespace NMRObjective
                 if (result == DialogResult.Yes)
                 {
                     saveButton_Click(this, new System.EventArgs());
+                    // A failed save leaves the form dirty, so it stays open with the changes.
+                    e.Cancel = m_bIsDirty;
                 }
                 else if (result == DialogResult.Cancel)
                 {
@@ -661,6 +672,7 @@ namespace NMRObjective
                 p.Dispose();
                 h.Dispose();
                 g.Dispose();
+                bmp.Dispose();
             }
 
             // Redraw the links to make sure we don't draw over them with the dynamic line...
@@ -681,6 +693,7 @@ namespace NMRObjective
             h.DrawImage(bmp, 0, 0);
             h.Dispose();
             g.Dispose();
+            bmp.Dispose();
         }
         /// <summary>
         /// Draws one link from centre to centre, taking each centre as Location plus (int)(0.5 *
@@ -733,6 +746,7 @@ namespace NMRObjective
             h.DrawImage(bmp, 0, 0);
             h.Dispose();
             g.Dispose();
+            bmp.Dispose();
         }
         public void clearLinks()
         {
@@ -748,6 +762,7 @@ namespace NMRObjective
             g.DrawImage(bmpGraphics, 0, 0);
             g.Dispose();
             gmtt.Dispose();
+            bmpGraphics.Dispose();
         }
         public void clearLinks(Graphics g)
         {
@@ -773,6 +788,7 @@ namespace NMRObjective
             g.DrawImage(bmpGraphics, 0, 0);
             g.Dispose();
             gmtt.Dispose();
+            bmpGraphics.Dispose();
         }
         private void drawLinks(Graphics g)
         {
@@ -810,6 +826,7 @@ namespace NMRObjective
             g.DrawImage(bmpGraphics, 0, 0);
             g.Dispose();
             gmtt.Dispose();
+            bmpGraphics.Dispose();
         }
 
         /// <summary>
@@ -836,6 +853,7 @@ namespace NMRObjective
             g.DrawImage(bmpGraphics, 0, 0);
             g.Dispose();
             gmtt.Dispose();
+            bmpGraphics.Dispose();
         }
         #endregion
     }

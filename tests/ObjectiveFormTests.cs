@@ -90,6 +90,21 @@ namespace NMRObjective.Tests
             return m_Form.m_EntityLinks.ContainsKey(Box(from)) && m_Form.m_EntityLinks[Box(from)].Contains(Box(to));
         }
 
+        /// <summary>
+        /// Answers every message box shown until the timer is disposed, as a user would.
+        /// </summary>
+        private static Timer Answer(DialogResult answer)
+        {
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                    box.DialogResult = answer;
+            };
+            timer.Start();
+            return timer;
+        }
+
         private string[] Selected()
         {
             return Find<Panel>("workspacePanel").Controls.Cast<VMFEntity>().Where(b => b.isSelected()).Select(b => b.getName()).ToArray();
@@ -146,6 +161,12 @@ namespace NMRObjective.Tests
             m_Form.workspacePanel_MouseDown(null, At(MouseButtons.Left, 400, 300));
             Assert.Empty(Selected());
             Assert.Equal("", Find<Label>("objNameLabelContent").Text);
+
+            // Opening a map drops the old boxes' selection and Quick Info.
+            Click("obj_gate");
+            m_Form.OpenMap(Path.Combine(m_MapDir, "small.vmf"));
+            Assert.Equal("", Find<Label>("objNameLabelContent").Text);
+            Assert.False(Find<TextBox>("objDescriptionTextBox").Enabled);
         }
 
         [Fact]
@@ -242,6 +263,13 @@ namespace NMRObjective.Tests
 
             Click("obj_gate");
             Find<TextBox>("objDescriptionTextBox").Text = "Open the gate";
+            Assert.True(m_Form.m_bIsDirty);
+
+            // Yes with a save that fails keeps the window and the changes.
+            Directory.CreateDirectory(Path.Combine(m_MapDir, "small.nmos"));
+            using (Answer(DialogResult.Yes))
+                m_Form.Close();
+            Assert.False(m_Form.IsDisposed);
             Assert.True(m_Form.m_bIsDirty);
 
             // With nothing left unsaved the window closes without asking.

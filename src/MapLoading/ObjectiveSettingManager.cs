@@ -86,11 +86,9 @@ namespace NMRObjective.MapLoading
 
             try
             {
-                // OpenOrCreate does not truncate, so a shorter file written over a longer one
-                // keeps the old trailing bytes.
                 fileStream = File.Open(
                     path + "\\" + filename.Replace(".vmf", ".nmo"), 
-                    FileMode.OpenOrCreate, FileAccess.Write);
+                    FileMode.Create, FileAccess.Write);
                 writer = new BinaryWriter(fileStream);
 
                 // Save file format information
@@ -200,7 +198,7 @@ namespace NMRObjective.MapLoading
 
             try
             {
-                fileStream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write);
+                fileStream = new FileStream(filename, FileMode.Create, FileAccess.Write);
                 writer = new BinaryWriter(fileStream);
 
                 // Save some format information

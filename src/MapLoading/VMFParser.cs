@@ -54,6 +54,11 @@ namespace NMRObjective.MapLoading
                 {
                     // Remove whitespace
                     line = line.Trim();
+                    // A blank line holds nothing to read
+                    if (line.Length == 0)
+                    {
+                        continue;
+                    }
 
                     if (line.Equals("{"))
                     {
