@@ -110,12 +110,12 @@ namespace NMRObjective
 
                 foreach (VMFEntity entity in m_Objectives.Values)
                 {
-                    workspacePanel.Controls.Add((Control)entity);
+                    workspacePanel.Controls.Add(entity);
                 }
 
                 foreach (VMFEntity entity in m_ExtractionZones.Values)
                 {
-                    workspacePanel.Controls.Add((Control)entity);
+                    workspacePanel.Controls.Add(entity);
                 }
 
                 // Layout settings sit beside the level file with the same name and .nmos
@@ -311,8 +311,8 @@ namespace NMRObjective
                 {
                     // When clicking an entity, start perform a drag (bounds checking and event registration is handled in the entity control)
                     // Store the "Global" Drag point...
-                    m_BeginDragPoint.X = e.Location.X + (sender as VMFEntity).Location.X;
-                    m_BeginDragPoint.Y = e.Location.Y + (sender as VMFEntity).Location.Y;
+                    m_BeginDragPoint.X = e.Location.X + entity.Location.X;
+                    m_BeginDragPoint.Y = e.Location.Y + entity.Location.Y;
 
                     // If the entity is part of the selection, drag the other selected entities too...
                     if (entity.isSelected())
@@ -560,8 +560,8 @@ namespace NMRObjective
                         // other end has not moved. The pen keeps width 3 after the first link, so
                         // later erasures use the wide pen throughout.
                         start = new Point(oldPos.X + (int)(0.5 * 70), oldPos.Y + (int)(0.5 * 70));
-                        end = new Point((int)(end2.Location.X + (int)(0.5 * 70)), (int)(end2.Location.Y + (int)(0.5 * 70)));
-                        dynStart = new Point(((int)(((float)(end.X - start.X)) * 0.5)) + start.X, ((int)(((float)(end.Y - start.Y)) * 0.5)) + start.Y);
+                        end = new Point(end2.Location.X + (int)(0.5 * 70), end2.Location.Y + (int)(0.5 * 70));
+                        dynStart = new Point((int)((end.X - start.X) * 0.5) + start.X, (int)((end.Y - start.Y) * 0.5) + start.Y);
 
                         g.DrawLine(p, start, end);
 
@@ -570,9 +570,9 @@ namespace NMRObjective
                     }
                     else if (end2 == obj)
                     {
-                        start = new Point((int)(key.Location.X + (int)(0.5 * 70)), (int)(key.Location.Y + (int)(0.5 * 70)));
+                        start = new Point(key.Location.X + (int)(0.5 * 70), key.Location.Y + (int)(0.5 * 70));
                         end = new Point(oldPos.X + (int)(0.5 * 70), oldPos.Y + (int)(0.5 * 70));
-                        dynEnd = new Point(((int)(((float)(end.X - start.X)) * 0.5)) + start.X, ((int)(((float)(end.Y - start.Y)) * 0.5)) + start.Y);
+                        dynEnd = new Point((int)((end.X - start.X) * 0.5) + start.X, (int)((end.Y - start.Y) * 0.5) + start.Y);
 
                         g.DrawLine(p, start, end);
 
@@ -707,13 +707,13 @@ namespace NMRObjective
             p.DashStyle = DashStyle.Solid;
 
             // Find the center of the starting entity...
-            Point s = new Point((int)(start.Location.X + (int)(0.5 * 70)), (int)(start.Location.Y + (int)(0.5 * 70)));
+            Point s = new Point(start.Location.X + (int)(0.5 * 70), start.Location.Y + (int)(0.5 * 70));
             
             // Find the center of the rectangle for the end entity...
-            Point e = new Point((int)(end.Location.X + (int)(0.5 * 70)), (int)(end.Location.Y + (int)(0.5 * 70)));
+            Point e = new Point(end.Location.X + (int)(0.5 * 70), end.Location.Y + (int)(0.5 * 70));
 
             // Find the dynamic line end point...
-            Point d = new Point(((int)(((float)(e.X - s.X)) * 0.5)) + s.X, ((int)(((float)(e.Y - s.Y)) * 0.5)) + s.Y);
+            Point d = new Point((int)((e.X - s.X) * 0.5) + s.X, (int)((e.Y - s.Y) * 0.5) + s.Y);
 
             g.DrawLine(p, s, e);
 

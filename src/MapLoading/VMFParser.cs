@@ -81,11 +81,9 @@ namespace NMRObjective.MapLoading
                         // Add the previously collected objective
                         if (tempEntity != null)
                         {
-                            // The cast assumes visgroup entries only ever produce Objective or
-                            // AntiObjective; the "anti" group itself is a container and is not
-                            // added.
-                            if ((tempEntity as Objective).getName() != null &&
-                                !(tempEntity as Objective).getName().Equals("anti"))
+                            // The "anti" group itself is a container and is not added.
+                            if (tempEntity.getName() != null &&
+                                !tempEntity.getName().Equals("anti"))
                             {
                                 if (!readingAntiObjective)
                                 {
@@ -174,7 +172,7 @@ namespace NMRObjective.MapLoading
                                 tempEntity.setName(tempTargetName);
                                 // Extraction zones fill from the right edge of the form, four per
                                 // row; the first sits at Width - 95, the fifth one row lower.
-                                tempEntity.setPosition(m_ParentForm.Width - ((extractionZones.Count % 4) + 1) * 75 - 20, 10 + ((int)(extractionZones.Count / 4)) * 75);
+                                tempEntity.setPosition(m_ParentForm.Width - ((extractionZones.Count % 4) + 1) * 75 - 20, 10 + (extractionZones.Count / 4) * 75);
                                 tempEntity.BackColor = Color.FromArgb(155, 200, 175);
                                 if (!extractionZones.ContainsKey(tempTargetName))
                                 {
