@@ -752,16 +752,16 @@ namespace NMRObjective
         {
             // Get bitmap and graphics handles...
             Bitmap bmpGraphics = new Bitmap(workspacePanel.Width, workspacePanel.Height);
-            Graphics gmtt = Graphics.FromImage(bmpGraphics);
+            Graphics offscreenGraphics = Graphics.FromImage(bmpGraphics);
             Graphics g = workspacePanel.CreateGraphics();
 
             // Perform clear...
-            clearLinks(gmtt);
+            clearLinks(offscreenGraphics);
 
             // Rebind graphics...
             g.DrawImage(bmpGraphics, 0, 0);
             g.Dispose();
-            gmtt.Dispose();
+            offscreenGraphics.Dispose();
             bmpGraphics.Dispose();
         }
         public void clearLinks(Graphics g)
@@ -779,15 +779,15 @@ namespace NMRObjective
         {
             // Get bitmap and graphics handles...
             Bitmap bmpGraphics = new Bitmap(workspacePanel.Width, workspacePanel.Height);
-            Graphics gmtt = Graphics.FromImage(bmpGraphics);
+            Graphics offscreenGraphics = Graphics.FromImage(bmpGraphics);
             Graphics g = workspacePanel.CreateGraphics();
 
-            drawLinks(gmtt); // with graphics handle...
+            drawLinks(offscreenGraphics); // with graphics handle...
 
             // Rebind graphics...
             g.DrawImage(bmpGraphics, 0, 0);
             g.Dispose();
-            gmtt.Dispose();
+            offscreenGraphics.Dispose();
             bmpGraphics.Dispose();
         }
         private void drawLinks(Graphics g)
@@ -809,7 +809,7 @@ namespace NMRObjective
         {
             // Get bitmap and graphics handles...
             Bitmap bmpGraphics = new Bitmap(workspacePanel.Width, workspacePanel.Height);
-            Graphics gmtt = Graphics.FromImage(bmpGraphics);
+            Graphics offscreenGraphics = Graphics.FromImage(bmpGraphics);
             Graphics g = workspacePanel.CreateGraphics();
 
             foreach (VMFEntity node in m_EntityLinks.Keys)
@@ -818,14 +818,14 @@ namespace NMRObjective
                 {
                     // Check if child or node is the item were looking for...
                     if (node == objective || child == objective)
-                        drawLink(node, child, workspacePanel.BackColor, gmtt);
+                        drawLink(node, child, workspacePanel.BackColor, offscreenGraphics);
                 }
             }
 
             // Rebind graphics...
             g.DrawImage(bmpGraphics, 0, 0);
             g.Dispose();
-            gmtt.Dispose();
+            offscreenGraphics.Dispose();
             bmpGraphics.Dispose();
         }
 
@@ -836,7 +836,7 @@ namespace NMRObjective
         {
             // Get bitmap and graphics handles...
             Bitmap bmpGraphics = new Bitmap(workspacePanel.Width, workspacePanel.Height);
-            Graphics gmtt = Graphics.FromImage(bmpGraphics);
+            Graphics offscreenGraphics = Graphics.FromImage(bmpGraphics);
             Graphics g = workspacePanel.CreateGraphics();
 
             foreach (VMFEntity node in m_EntityLinks.Keys)
@@ -845,14 +845,14 @@ namespace NMRObjective
                 {
                     // Check if child or node is the item were looking for...
                     if (node == objective || child == objective)
-                        drawLink(node, child, Color.Black, gmtt);
+                        drawLink(node, child, Color.Black, offscreenGraphics);
                 }
             }
 
             // Rebind graphics...
             g.DrawImage(bmpGraphics, 0, 0);
             g.Dispose();
-            gmtt.Dispose();
+            offscreenGraphics.Dispose();
             bmpGraphics.Dispose();
         }
         #endregion

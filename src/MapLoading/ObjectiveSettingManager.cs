@@ -311,12 +311,12 @@ namespace NMRObjective.MapLoading
                 }
                 else
                 {
-                    foreach (ExtractionZone readObjective in extractionZones.Values)
+                    foreach (ExtractionZone readZone in extractionZones.Values)
                     {
-                        if (readObjective.getEntityId() == entityId)
+                        if (readZone.getEntityId() == entityId)
                         {
-                            tempEntity = readObjective;
-                            readObjective.setPosition(positionX, positionY);
+                            tempEntity = readZone;
+                            readZone.setPosition(positionX, positionY);
                         }
                     }
                 }
